@@ -48,10 +48,7 @@ public class FaultTests : Play
     [Fact]
     public void SavedRecordIsReadBackWhenTheGameStartsAgain()
     {
-        StartRun();
-        Until(() => Player.position.x > 6, 100, 1);
-        Until(() => GameParameters.dead, 300);
-        float record = GameParameters.Record;
+        float record = RecordPast(6);
         GameParameters.Record = 0;
         GameParameters.resetParameters();
         Host.Load("Testlevel");

@@ -194,10 +194,7 @@ public class JobTests : Play
     [Fact]
     public void RecordIsSavedFlaggedAndBeaten()
     {
-        StartRun();
-        Until(() => Player.position.x > 8, 100, 1);
-        Until(() => GameParameters.dead, 300);
-        float record = GameParameters.Record;
+        float record = RecordPast(8);
         Assert.Equal(record, PlayerPrefs.GetFloat("record"));
         Click(512, 384);
         Press("Jump");

@@ -95,6 +95,15 @@ public class Play : IDisposable
         Press("Jump");
     }
 
+    /// <summary>Runs right past x, then stands until the view catches up, and returns the record.</summary>
+    protected float RecordPast(float x)
+    {
+        StartRun();
+        Until(() => Player.position.x > x, 100, 1);
+        Until(() => GameParameters.dead, 300);
+        return GameParameters.Record;
+    }
+
     /// <summary>Sets the level designer's flags for the pieces: index 0 is the door piece, 1 the plain piece.</summary>
     protected static void Pieces(params bool[] parts)
     {

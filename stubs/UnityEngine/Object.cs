@@ -27,7 +27,6 @@ namespace UnityEngine
         public int GetInstanceID() { return id; }
         public override int GetHashCode() { return id; }
         public override bool Equals(object other) { return other is Object o && this == o; }
-        public override string ToString() { return name; }
 
         /// <summary>Unity's rule: a destroyed object compares equal to null.</summary>
         public static bool operator ==(Object a, Object b)
