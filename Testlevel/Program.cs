@@ -15,18 +15,15 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 {
     var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
     var clips = new List<PlayedClip>();
+    float horizontal = 0;
+    int frames = 1;
     if (words.Length == 3 && words[0] == "send")
     {
         var target = Host.Objects().FirstOrDefault(g => g.name == words[1]);
         if (target == null) Console.WriteLine("no live object named " + words[1]);
         else target.SendMessage(words[2], SendMessageOptions.RequireReceiver);
-        Host.Step();
-        clips.AddRange(Host.clips);
     }
     else
-    {
-        float horizontal = 0;
-        int frames = 1;
         for (int i = 0; i < words.Length; i++)
         {
             if (words[i] == "right") horizontal = 1;
@@ -37,14 +34,13 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             else if (new[] { "Jump", "Start", "Fire1", "Fire2", "Fire3" }.Contains(words[i])) Host.Press(words[i]);
             else Console.WriteLine("unknown word: " + words[i]);
         }
-        Host.Hold("Horizontal", horizontal);
-        for (int f = 0; f < frames; f++)
-        {
-            Host.Step();
-            clips.AddRange(Host.clips);
-        }
-        Host.Hold("Horizontal", 0);
+    Host.Hold("Horizontal", horizontal);
+    for (int f = 0; f < frames; f++)
+    {
+        Host.Step();
+        clips.AddRange(Host.clips);
     }
+    Host.Hold("Horizontal", 0);
     Print(clips);
 }
 

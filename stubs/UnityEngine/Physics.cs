@@ -38,7 +38,8 @@ namespace UnityEngine
         }
         internal static bool Overlap(Collider a, Collider b)
         {
-            return Enumerable.Range(0, 3).All(axis => Overlap(a.min, a.max, b.min, b.max, axis));
+            Vector3 aMin = a.min, aMax = a.max, bMin = b.min, bMax = b.max;
+            return Overlap(aMin, aMax, bMin, bMax, 0) && Overlap(aMin, aMax, bMin, bMax, 1) && Overlap(aMin, aMax, bMin, bMax, 2);
         }
 
         /// <summary>Moves along one axis by at most delta, stopping at the face of the nearest collider in the way.</summary>
