@@ -111,7 +111,7 @@ public static class TestlevelScene
         var barrel = Template(Part("Barrel", Vector3.zero, null, new Vector3(1, 1, 1)));
         barrel.AddComponent<Rigidbody>();
         var editor = new GameObject("Editor").AddComponent<ChangePrefab>();
-        editor.target = crate;
+        editor.target = Template(new GameObject("Crate"));
         editor.source = barrel;
     }
 

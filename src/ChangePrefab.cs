@@ -18,13 +18,13 @@ public class ChangePrefab : MonoBehaviour {
         foreach (object o in w)
         {
             GameObject go = (GameObject)o;
-            if (go.name.Equals(target.name))
+            // Children of a replaced object are destroyed with it but still in the list: skip them.
+            if (go != null && go.name.Equals(target.name))
             {
                 Object blub = Instantiate(source, go.transform.position, source.transform.rotation);
                 ((GameObject)blub).transform.parent = go.transform.parent;
                 blub.name = source.name;
-                // Destroys the object right away, so later objects in the list see the hierarchy
-                // already changed.
+                // Destroys the object and its children right away.
                 DestroyImmediate(go);
             }
         }
@@ -52,7 +52,7 @@ public class ChangePrefab : MonoBehaviour {
             GameObject go = (GameObject)o;
             if (go.GetComponent<MeshCollider>() != null)
             {
-                DestroyImmediate(go.collider);
+                DestroyImmediate(go.GetComponent<MeshCollider>());
             }
         }
     }

@@ -29,10 +29,10 @@ public class Highscore : MonoBehaviour {
         // The record gets rounded to one decimal before the flag is placed.
         record = GameParameters.Record.ToString("f1");
         // A record of zero, or none saved yet, places no flag.
-        if (!record.Equals("0.0"))
+        if (!record.Equals(0f.ToString("f1")))
         {
-            // Parses the string just produced with the current culture; under a comma decimal
-            // separator this reads a different number.
+            // Parses the string just produced, in the same culture, so the flag stands at the
+            // rounded record.
             GameObject.Instantiate(recordFlag, new Vector3(float.Parse(record),-0.5f,-1),Quaternion.Euler(0,0,180));
         }
 	}

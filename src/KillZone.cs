@@ -29,9 +29,9 @@ public class KillZone : MonoBehaviour {
     }
     void OnTriggerExit(Collider other)
     {
-        if (other.gameObject.tag.Equals("Player"))
+        if (other.gameObject.tag.Equals("Player") && !GameParameters.dead)
         {
-            // Same as entering; a player who survives the enter still dies on leaving.
+            // Same as entering, for a player not already dead, so the death runs only once.
             GameParameters.showbutton = true;
             GameParameters.speed = 0;
             this.GetComponent<AudioSource>().PlayOneShot(GameOver);

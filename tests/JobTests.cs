@@ -255,10 +255,16 @@ public class JobTests : Play
         var moved = roots.Select((g, i) => g.transform.position.z - before[i]).ToList();
         Assert.All(moved, dz => Assert.InRange(dz, -0.1f, 0.1f));
         Assert.Contains(moved, dz => dz != 0);
+        new GameObject("Lid").transform.parent = Find("Crate").transform;
+        new GameObject("Crate");
+        var both = new GameObject("Both");
+        both.AddComponent<Collider>();
+        both.AddComponent<MeshCollider>();
         editor.SendMessage("Change", SendMessageOptions.RequireReceiver);
         Assert.Null(Find("Crate"));
         Assert.Equal(new Vector3(5, -1, 0), Find("Barrel").transform.position - new Vector3(0, 0, Find("Barrel").transform.position.z));
         editor.SendMessage("RemoveMeshCollider", SendMessageOptions.RequireReceiver);
         Assert.Null(Find("Background").GetComponent<MeshCollider>());
+        Assert.True(both.GetComponent<MeshCollider>() == null && both.collider != null);
     }
 }

@@ -22,7 +22,14 @@ namespace UnityEngine
         static int nextId;
         readonly int id = ++nextId;
         internal bool destroyed;
-        public virtual string name { get; set; }
+        string objectName;
+
+        /// <summary>Unity's rule: the name of a destroyed object can't be read.</summary>
+        public virtual string name
+        {
+            get { if (destroyed) throw new InvalidOperationException(GetType().Name + " has been destroyed"); return objectName; }
+            set { objectName = value; }
+        }
 
         public int GetInstanceID() { return id; }
         public override int GetHashCode() { return id; }
