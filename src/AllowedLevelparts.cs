@@ -6,7 +6,7 @@ using UnityEngine;
 public class AllowedLevelparts : MonoBehaviour {
     public bool[] parts = {true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true,true};
     public string allowedfollowingParts;
-    private int[] blub;
+    private int[] allowedIndices;
     
 	// Use this for initialization
 	void Start () {
@@ -19,23 +19,23 @@ public class AllowedLevelparts : MonoBehaviour {
         }
         // Two passes: the first sizes the array, the second fills it, so flags {true,false,true}
         // give {0,2}.
-        blub = new int[counter];
+        allowedIndices = new int[counter];
         counter = 0;
         for (int i = 0; i < parts.Length; i++)
         {
             if (parts[i])
             {
-                blub[counter] = i;
+                allowedIndices[counter] = i;
                 counter++;
             }
         }
         
         // With no flag set the camera keeps its default list, so an all-false mask changes
         // nothing.
-        if (blub.Length > 0)
+        if (allowedIndices.Length > 0)
         {
             // Expects the main camera to have a parent that carries CameraMovement.
-            Camera.main.transform.parent.GetComponent<CameraMovement>().setAllowedNumbers(blub);
+            Camera.main.transform.parent.GetComponent<CameraMovement>().setAllowedNumbers(allowedIndices);
         }
 	}
 }

@@ -15,7 +15,7 @@ public class CameraMovement : MonoBehaviour {
     public int countlevel;
     public int deletelevel=-1;
     private float difficultymarker;
-    private int add;
+    private int pieceIndex;
     public GUISkin skinStyle;
     public AudioClip menu;
     public AudioClip background1;
@@ -88,14 +88,14 @@ public class CameraMovement : MonoBehaviour {
             // Difficulty 3 gives 0, so the else branch steps it to 4 on that same frame; after
             // that the step grows, for example difficulty 4 gives 2.5, which needs 250 units of
             // travel.
-            float blub = 2.5f*(GameParameters.diffculty - 3);
+            float difficultyStep = 2.5f*(GameParameters.diffculty - 3);
 
-            if (blub > 0)
+            if (difficultyStep > 0)
             {
                 
                 // Each step raises difficulty and speed by one and resets the marker, so every
                 // later step needs a longer stretch of travel.
-                if (difficultymarker > (100*blub))
+                if (difficultymarker > (100*difficultyStep))
                 {
                     GameParameters.diffculty++;
                     GameParameters.speed++;
@@ -118,18 +118,18 @@ public class CameraMovement : MonoBehaviour {
                 moveDistance = 30;
             }
             countlevel++;
-            add = RandomNumber(allowedParts);
-            levelpiece l = new levelpiece(this, background[add], countlevel);
+            pieceIndex = RandomNumber(allowedParts);
+            levelpiece l = new levelpiece(this, background[pieceIndex], countlevel);
             
           
             
             Levellist.Add(l);
             // Indices up to numberOfDoors are door pieces; any higher index also spawns an enemy
             // at a random spawner.
-            if(add > numberOfDoors){
-                int temp = Random.Range(0,spawner.Length);
-                Debug.Log(temp);
-                spawner[temp].GetComponent<EnemySpawner>().SpawnEnemy();
+            if(pieceIndex > numberOfDoors){
+                int spawnerIndex = Random.Range(0,spawner.Length);
+                Debug.Log(spawnerIndex);
+                spawner[spawnerIndex].GetComponent<EnemySpawner>().SpawnEnemy();
             }
             // Finds the last piece more than two counts behind the newest one; deletelevel is
             // never reset, so once it is set, a removal happens on every spawn.
@@ -226,20 +226,20 @@ public class CameraMovement : MonoBehaviour {
     /// </summary>
     private int RandomNumber(int[] allowedNumbers)
     {
-        bool asdf = false;
-        int buff=-1;
-        while (!asdf)
+        bool found = false;
+        int number=-1;
+        while (!found)
         {
-            buff = Random.Range(0, background.Length);
+            number = Random.Range(0, background.Length);
             for(int i=0; i < allowedNumbers.Length; i++)
             {
-                if (buff == allowedNumbers[i])
+                if (number == allowedNumbers[i])
                 {
-                    asdf = true;
+                    found = true;
                 }
             }
         }
-        return buff;
+        return number;
     }
     public void setAllowedNumbers(int[] numbers)
     {

@@ -132,14 +132,14 @@ public class Combination : MonoBehaviour {
                 {
                     verticalSpeed -= gravity * Time.deltaTime;
                 }
-                Vector3 velocity2 = new Vector3(1, verticalSpeed, 0);
-                velocity2 *= Time.deltaTime;
+                Vector3 velocity = new Vector3(1, verticalSpeed, 0);
+                velocity *= Time.deltaTime;
                 CharacterController controller = realEnemy.GetComponent<CharacterController>();
 
                 // Moves only while the controller radius is below one.
                 if (controller.radius < 1)
                 {
-                    collisionFlags = controller.Move(velocity2);
+                    collisionFlags = controller.Move(velocity);
                 }
 
             }
@@ -162,10 +162,10 @@ public class Combination : MonoBehaviour {
                     }
                 }
 
-                Vector3 velocity2 = new Vector3(0, verticalSpeed, 0);
-                velocity2 *= Time.deltaTime;
+                Vector3 velocity = new Vector3(0, verticalSpeed, 0);
+                velocity *= Time.deltaTime;
                 CharacterController controller = realEnemy.GetComponent<CharacterController>();
-                collisionFlags = controller.Move(velocity2);
+                collisionFlags = controller.Move(velocity);
             }
             // Code 3 crawls backward at half speed with gravity.
             if (lengthOfCombination[0] == 3)
@@ -178,11 +178,11 @@ public class Combination : MonoBehaviour {
                 {
                     verticalSpeed -= gravity * Time.deltaTime;
                 }
-                Vector3 velocity2 = new Vector3(-0.5f, verticalSpeed, 0);
-                velocity2 *= Time.deltaTime;
+                Vector3 velocity = new Vector3(-0.5f, verticalSpeed, 0);
+                velocity *= Time.deltaTime;
                 CharacterController controller = realEnemy.GetComponent<CharacterController>();
 
-                collisionFlags = controller.Move(velocity2);
+                collisionFlags = controller.Move(velocity);
 
 
             }

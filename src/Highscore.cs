@@ -1,7 +1,7 @@
 using UnityEngine;
 public class Highscore : MonoBehaviour {
     private float distanceMoved;
-    private Vector3 recordstuff;
+    private Vector3 furthestPosition;
     public GameObject recordFlag;
     public float speed = 2;
     private string record = string.Empty;
@@ -20,7 +20,7 @@ public class Highscore : MonoBehaviour {
         btnStyle.normal.background = Resources.Load("Interface/Highscore Screen") as Texture2D;
         mystyle.font = Resources.Load("9629") as Font;
         mystyle.fontSize = 28;
-        recordstuff = GameObject.FindGameObjectWithTag("Player").transform.position;
+        furthestPosition = GameObject.FindGameObjectWithTag("Player").transform.position;
         GameParameters.dead = false;
         if (PlayerPrefs.HasKey("record"))
         {
@@ -45,16 +45,16 @@ public class Highscore : MonoBehaviour {
         {
             // Tracks the furthest x the player has reached, so moving back does not lower the
             // score.
-            if (this.recordstuff.x < GameObject.FindGameObjectWithTag("Player").transform.position.x)
+            if (this.furthestPosition.x < GameObject.FindGameObjectWithTag("Player").transform.position.x)
             {
-                this.recordstuff = GameObject.FindGameObjectWithTag("Player").transform.position;
+                this.furthestPosition = GameObject.FindGameObjectWithTag("Player").transform.position;
             }
 
-            this.meter = this.recordstuff.x.ToString("f1");
+            this.meter = this.furthestPosition.x.ToString("f1");
 
-            if (this.recordstuff.x > GameParameters.Record)
+            if (this.furthestPosition.x > GameParameters.Record)
             {
-                GameParameters.Record = this.recordstuff.x;
+                GameParameters.Record = this.furthestPosition.x;
                 // Saved on every frame while the record is rising, so it survives a crash.
                 PlayerPrefs.SetFloat("record", GameParameters.Record);
             }
