@@ -13,17 +13,14 @@ public class ChangePrefab : MonoBehaviour {
 	/// and parent.
 	/// </summary>
 	public void Change () {
-        object[] w = FindObjectsOfType(typeof(GameObject));
-
-        foreach (object o in w)
+        foreach (GameObject go in FindObjectsOfType(typeof(GameObject)))
         {
-            GameObject go = (GameObject)o;
             // Children of a replaced object are destroyed with it but still in the list: skip them.
             if (go != null && go.name.Equals(target.name))
             {
-                Object blub = Instantiate(source, go.transform.position, source.transform.rotation);
-                ((GameObject)blub).transform.parent = go.transform.parent;
-                blub.name = source.name;
+                GameObject copy = (GameObject)Instantiate(source, go.transform.position, source.transform.rotation);
+                copy.transform.parent = go.transform.parent;
+                copy.name = source.name;
                 // Destroys the object and its children right away.
                 DestroyImmediate(go);
             }
@@ -32,11 +29,8 @@ public class ChangePrefab : MonoBehaviour {
     
     public void ChangeZIndex()
     {
-        object[] w = FindObjectsOfType(typeof(GameObject));
-
-        foreach (object o in w)
+        foreach (GameObject go in FindObjectsOfType(typeof(GameObject)))
         {
-            GameObject go = (GameObject)o;
             // Adds a random z jitter of ±0.1 to each object, so overlapping sprites do not
             // z-fight.
             go.transform.position += new Vector3(0,0,Random.Range(-0.1f, 0.1f));
@@ -45,11 +39,8 @@ public class ChangePrefab : MonoBehaviour {
 
     public void RemoveMeshCollider()
     {
-        object[] w = FindObjectsOfType(typeof(GameObject));
-
-        foreach (object o in w)
+        foreach (GameObject go in FindObjectsOfType(typeof(GameObject)))
         {
-            GameObject go = (GameObject)o;
             if (go.GetComponent<MeshCollider>() != null)
             {
                 DestroyImmediate(go.GetComponent<MeshCollider>());
